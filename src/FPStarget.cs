@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FPStarget : MonoBehaviour
+{
+    void Awake() => Application.targetFrameRate = 120;
+}
