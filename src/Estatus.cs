@@ -111,7 +111,7 @@ public class Estatus : MonoBehaviour, IDano
             manoizqcol.enabled=false;
 
             manoderscr.direcion=anim.transform.forward;
-            manoderscr.direcion=anim.transform.forward;
+            manoizqscr.direcion=anim.transform.forward;
             manoderscr.danoahacer=danoactual;
             manoizqscr.danoahacer=danoactual;
 
@@ -198,6 +198,9 @@ public class Estatus : MonoBehaviour, IDano
                     generarNuevoRitmo();
                 }else{
                     ritmoactual=ritmodefault;
+                    compas=ritmoactual[0];
+                    negras=ritmoactual.Length-1;
+                    tempodefault=60f/(tempoinicio+nivel*bonustempo);
                 }
                 veltempo=1/tempodefault;
                 tiempoanim=0f;//Tiempo dentro de la corcheta B1
@@ -326,7 +329,7 @@ public class Estatus : MonoBehaviour, IDano
                         manoderscr.doble=0;
                         manoizqscr.doble=0;
                         manoderscr.direcion=anim.transform.forward;
-                        manoderscr.direcion=anim.transform.forward;
+                        manoizqscr.direcion=anim.transform.forward;
                         attack=4;
                         acertado=1;
                     }else{//fallo por extemporaneo
@@ -346,7 +349,7 @@ public class Estatus : MonoBehaviour, IDano
                         manoderscr.doble=1;
                         manoizqscr.doble=-1;
                         manoderscr.direcion=anim.transform.forward;
-                        manoderscr.direcion=anim.transform.forward;
+                        manoizqscr.direcion=anim.transform.forward;
                         attack=4;
                         acertado=1;
                     }else if (dobleataque[0]>1 || dobleataque[1]>1){//fallo por más de 1
@@ -447,7 +450,7 @@ public class Estatus : MonoBehaviour, IDano
                 dobleataque[1]=-1;
                 danoactual=danodefault;
                 manoderscr.direcion=anim.transform.forward;
-                manoderscr.direcion=anim.transform.forward;
+                manoizqscr.direcion=anim.transform.forward;
                 manoderscr.danoahacer=danoactual;
                 manoizqscr.danoahacer=danoactual;
                 manoderscr.doble=0;
