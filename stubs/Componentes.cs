@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public void SetFloat(int id, float value) => reales[id] = value;
         public void SetInteger(int id, int value) => enteros[id] = value;
-        public int GetInteger(int id) => enteros.GetValueOrDefault(id);
         public void SetLayerWeight(int layerIndex, float weight) => capas[layerIndex] = weight;
         public float GetLayerWeight(int layerIndex) => capas.GetValueOrDefault(layerIndex);
         public void Play(int stateNameHash, int layer, float normalizedTime) => estados[layer] = new AnimatorStateInfo { shortNameHash = stateNameHash, normalizedTime = normalizedTime };
