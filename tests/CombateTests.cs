@@ -31,7 +31,7 @@ public class CombateTests : Prueba
         Assert.Single(Tiempos("beep_nuevo_ritmo"));
         HastaBeep();
         HastaBeep();
-        var beeps = Tiempos("beep").Concat(Tiempos("beep_fuerte")).OrderBy(t => t).ToArray();
+        var beeps = TiemposBeep();
         Assert.InRange(beeps[^1] - beeps[^2], 0.9f, 0.95f);
     }
 
@@ -91,8 +91,9 @@ public class CombateTests : Prueba
     {
         e.estatus.ritmodefault = new[] { 2, 1, 2, 0, 3 };
         Atacar();
-        var cuenta = Tiempos("beep").Concat(Tiempos("beep_fuerte")).OrderBy(t => t).Take(4).ToArray();
+        var cuenta = TiemposBeep();
         Assert.InRange(cuenta[3] - cuenta[0], 2.98f, 3.02f);
+        Assert.Equal(cuenta[4], Tiempos("golpe_der")[0]);
         var golpes = salida.ToString().Split('\n').Where(l => l.Contains("♪ golpe_")).Select(l => l.Split(' ')[2]);
         Assert.Equal(new[] { "golpe_der", "golpe_izq", "golpe_nada", "golpe_doble" }, golpes);
         Seguir(4);

@@ -21,7 +21,9 @@ public abstract class Prueba
     protected float[] Tiempos(string clip) => salida.ToString().Split('\n')
         .Where(l => l.EndsWith("♪ " + clip)).Select(l => float.Parse(l.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 
-    protected int Beeps() => Tiempos("beep").Length + Tiempos("beep_fuerte").Length;
+    protected float[] TiemposBeep() => Tiempos("beep").Concat(Tiempos("beep_fuerte")).OrderBy(t => t).ToArray();
+
+    protected int Beeps() => TiemposBeep().Length;
 
     protected void HastaBeep()
     {
