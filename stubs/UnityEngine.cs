@@ -80,8 +80,8 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal override string Ver() => GetType().Name + string.Concat(GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
-            .Where(f => !f.IsDefined(typeof(HideInInspector)) && f.GetValue(this) is int or float or int[] or float[])
-            .Select(f => $" {f.Name}=" + (f.GetValue(this) is Array a ? "{" + string.Join(",", a.Cast<object>()) + "}" : f.GetValue(this))));
+            .Where(f => !f.IsDefined(typeof(HideInInspector))).Select(f => (f.Name, valor: f.GetValue(this))).Where(c => c.valor is int or float or int[] or float[])
+            .Select(c => $" {c.Name}=" + (c.valor is Array a ? "{" + string.Join(",", a.Cast<object>()) + "}" : c.valor)));
     }
 
     public class HideInInspector : Attribute { }
