@@ -13,7 +13,7 @@ public class Escena
     public Text fps;
     public cambiarEstado habilidad;
 
-    public Escena(int semilla)
+    public Escena(int semilla, string tipobaquetas = "Baqueta_default")
     {
         Motor.Reiniciar();
         Random.InitState(semilla);
@@ -72,6 +72,7 @@ public class Escena
         estatus.rigidfirst = controlador;
         estatus.uiperso = ui;
         estatus.baquetasdispo = new[] { baqueta };
+        estatus.tipobaquetas = tipobaquetas;
         estatus.sonidogolpes = new[] { Sonido("golpe_nada"), Sonido("golpe_der"), Sonido("golpe_izq"), Sonido("golpe_doble") };
         estatus.sonidobeep = new[] { Sonido("beep_fuerte"), Sonido("beep"), Sonido("beep_fallo"), Sonido("beep_nuevo_ritmo") };
         estatus.sonidodolor = new[] { Sonido("dolor_ay"), Sonido("dolor_uf") };

@@ -129,12 +129,18 @@ public class Estatus : MonoBehaviour, IDano
 
         }else{
             manoder=Instantiate(baquetasdispo[0]);
+            manoderscr=manoder.GetComponent<baquetaColision>();
+            manodercol=manoder.GetComponent<CapsuleCollider>();
+            manodercol.enabled=false;
             manoder.transform.SetParent(anim.GetBoneTransform(HumanBodyBones.RightHand));
             manoder.transform.localScale=new Vector3(1.3f,1.3f,1.3f);
             manoder.transform.localPosition=new Vector3(-0.094f,0.097f,-0.082f);
             manoder.transform.localRotation=Quaternion.Euler(51.4f,0,0);
 
             manoizq=Instantiate(baquetasdispo[0]);
+            manoizqscr=manoizq.GetComponent<baquetaColision>();
+            manoizqcol=manoizq.GetComponent<CapsuleCollider>();
+            manoizqcol.enabled=false;
             manoizq.transform.SetParent(anim.GetBoneTransform(HumanBodyBones.LeftHand));
             manoizq.transform.localScale=new Vector3(1.3f,1.3f,1.3f);
             manoizq.transform.localPosition=new Vector3(-0.087f,0.094f,0.078f);

@@ -79,9 +79,14 @@ public class UIPersona : MonoBehaviour
             {
                 potencia.SetActive(false);
                 potenapagar = 0f;
+                potecolor.a = 1f;
+                filly.color = potecolor;
+                Color backycolor = backy.color;
+                backycolor.a = 1f;
+                backy.color = backycolor;
             }
         }
-        if (modificarancho > 0.1f)
+        if (Mathf.Abs(modificarancho) > 0.1f)
         {
             float mod = modificarancho * velocidadsangre;
             modificarancho -= mod;
@@ -91,7 +96,7 @@ public class UIPersona : MonoBehaviour
             carapos.y = caraposorig.y + Random.Range(-5f, 5f);
             cara.transform.localPosition = carapos;
         }
-        else if (modificarancho < 0.1f && modificarancho > 0)
+        else if (Mathf.Abs(modificarancho) < 0.1f && modificarancho != 0)
         {
             modificarancho = 0;
             sangreancho.x = anchoobjetivo;
@@ -107,10 +112,9 @@ public class UIPersona : MonoBehaviour
 	{
         if (cantivida < 0)
         {
-            cantivida *= -1;
             cara.cambiar(cambiarCara.Dolor);
         }
-        modificarancho += cantivida * unidadsangre;
+        modificarancho -= cantivida * unidadsangre;
         anchoobjetivo = sangreancho.x + modificarancho;
         embolopos.x = emboloposicionorig.x + anchoobjetivo;
         embolo.transform.localPosition = embolopos;

@@ -71,6 +71,9 @@ public class CombateTests : Prueba
         Assert.Equal(4950, e.estatus.vida);
         Assert.Equal("cara_normal", cara.sprite.name);
         Assert.Equal(1.5f, e.ui.sangre.transform.localScale.x, 3);
+        e.ui.modificarvida(50);
+        e.Esperar(1f);
+        Assert.Equal(1f, e.ui.sangre.transform.localScale.x, 3);
     }
 
     [Fact]

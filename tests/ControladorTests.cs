@@ -14,6 +14,9 @@ public class ControladorTests : Prueba
         Assert.InRange(e.jugador.transform.position.z, 4.5f, 5.5f);
         Assert.True(alturas.Max() - alturas.Min() > 0.02f);
         Assert.InRange(Tiempos("paso").Length, 2, 3);
+        Input.PonerEje("Horizontal", 1f);
+        e.Esperar(0.5f);
+        Assert.InRange(e.jugador.GetComponent<Rigidbody>().velocity.magnitude, 4.9f, 5f);
     }
 
     [Fact]
@@ -35,14 +38,20 @@ public class ControladorTests : Prueba
         Assert.True(camara.forward.z > 0.9f);
     }
 
-    [Fact]
-    public void AlEmpezarElJugadorLlevaSusBaquetasEnLasManos()
+    [Theory]
+    [InlineData("Baqueta_default")]
+    [InlineData("Baqueta_larga")]
+    public void AlEmpezarElJugadorLlevaSusBaquetasEnLasManosYAtacaConEllas(string tipo)
     {
+        e = new Escena(1, tipo);
         foreach (var mano in new[] { HumanBodyBones.RightHand, HumanBodyBones.LeftHand })
         {
             var baqueta = e.anim.GetBoneTransform(mano).GetComponentInChildren<baquetaColision>();
             Assert.Equal("Baqueta_default(Clone)", baqueta.name);
             Assert.False(baqueta.GetComponent<CapsuleCollider>().enabled);
         }
+        Atacar();
+        Seguir(1);
+        Assert.Equal(1, e.estatus.numbaquetas);
     }
 }

@@ -40,6 +40,10 @@ public class HudTests : Prueba
         Assert.InRange(e.ui.filly.color.a, 0.4f, 0.6f);
         e.Esperar(1.2f);
         Assert.False(e.ui.potencia.activeInHierarchy);
+        Frame("Habilidad 1");
+        Assert.True(e.ui.potencia.activeInHierarchy);
+        Assert.Equal(1f, e.ui.filly.color.a);
+        Assert.Equal(1f, e.ui.backy.color.a);
     }
 
     [Fact]

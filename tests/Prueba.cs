@@ -10,7 +10,7 @@ using Xunit;
 public abstract class Prueba
 {
     protected readonly StringWriter salida = new StringWriter();
-    protected readonly Escena e;
+    protected Escena e;
 
     protected Prueba()
     {

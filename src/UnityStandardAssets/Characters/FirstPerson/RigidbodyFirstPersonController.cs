@@ -36,7 +36,7 @@ namespace UnityStandardAssets.Characters.FirstPerson
             mouseLook.cogerInput();
             mouseLook.LookRotation(transform, cam.transform, m_Animator, agachado ? 1f : 0f);
 
-            Vector3 entrada = new Vector3(CrossPlatformInputManager.GetAxis("Horizontal"), 0f, CrossPlatformInputManager.GetAxis("Vertical"));
+            Vector3 entrada = Vector3.ClampMagnitude(new Vector3(CrossPlatformInputManager.GetAxis("Horizontal"), 0f, CrossPlatformInputManager.GetAxis("Vertical")), 1f);
             Vector3 horizontal = new Vector3(m_RigidBody.velocity.x, 0f, m_RigidBody.velocity.z);
             if (entrada.magnitude > 0f && horizontal.magnitude <= velocidad)
             {
