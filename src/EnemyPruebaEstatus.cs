@@ -35,7 +35,7 @@ public class EnemyPruebaEstatus : MonoBehaviour, IDano
 
         cuerpo = GetComponent<Rigidbody>();
 
-        nombreesto.text = transform.name.ToString();
+        nombreesto.text = transform.name;
         vidaesto.maxValue = vidaorig;
         vidaesto.minValue = 0;
         vidaesto.value = vida;
@@ -72,7 +72,7 @@ public class EnemyPruebaEstatus : MonoBehaviour, IDano
             particle.Play();
             particle.startLifetime = particle.startLifetime;
 
-            GameObject danotex = Instantiate(this.danotext) as GameObject;
+            GameObject danotex = Instantiate(danotext);
             danotex.transform.SetParent(canvaspersonaje.transform);
             danotextscript danoscript = danotex.GetComponent<danotextscript>();
             danoscript.objetoorig = cuerpo;

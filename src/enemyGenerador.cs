@@ -13,7 +13,7 @@ public class enemyGenerador : MonoBehaviour
     public float distanciamax= 70;
     void Start()
     {
-        enemigoactual = Instantiate(enemigo) as GameObject;
+        enemigoactual = Instantiate(enemigo);
 
         enemigoactual.transform.position = new Vector3(Random.Range(-distanciamax,distanciamax), 5 ,Random.Range(-distanciamax,distanciamax));
 
@@ -30,7 +30,7 @@ public class enemyGenerador : MonoBehaviour
         {
             Destroy(enemigoactual);
 
-            enemigoactual = Instantiate(enemigo) as GameObject;
+            enemigoactual = Instantiate(enemigo);
 
             enemigoactual.transform.position = new Vector3(Random.Range(-distanciamax,distanciamax), 5 ,Random.Range(-distanciamax,distanciamax));
 
