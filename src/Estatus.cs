@@ -82,7 +82,7 @@ public class Estatus : MonoBehaviour, IDano
 
     public void Init(Animator animator,AudioSource[] sources){ 
         //0 or, 1 bq, 2 inst, 3 dial
-        uiperso.Initio(vida,vida);
+        uiperso.Init(vida,vida);
         origen_AudioSource=sources[0];
         baqueta_AudioSource=sources[1];
         instrumento_AudioSource=sources[2];

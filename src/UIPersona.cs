@@ -20,7 +20,7 @@ public class UIPersona : MonoBehaviour
     public GameObject embolo;
     private Vector3 emboloposicionorig, embolopos;
 
-	public void Initio(int vida, int vidamax)
+	public void Init(int vida, int vidamax)
 	{
         if (primeravez)
         {
