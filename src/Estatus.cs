@@ -604,11 +604,10 @@ public class Estatus : MonoBehaviour, IDano
     public void recibirDano(int dano,int doble,Vector3 fuerza, ContactPoint[] contacts){
         if (coliconta<=0){
             vida-=dano;
-            var maxpoint = new Vector3(anim.transform.position.x -contacts[0].point.x, anim.transform.position.y -contacts[0].point.y, anim.transform.position.z -contacts[0].point.z);
-            maxpoint=Vector3.Normalize(maxpoint);
-            maxpoint.y=1;
-            Vector3 cero=Vector3.Scale(fuerza,maxpoint);
-            m_RigidBody.AddForce(cero ,ForceMode.Impulse);
+            var direccion = anim.transform.position -contacts[0].point;
+            direccion=Vector3.Normalize(direccion);
+            direccion.y=1;
+            m_RigidBody.AddForce(Vector3.Scale(fuerza,direccion) ,ForceMode.Impulse);
             uiperso.modificarvida(-dano);
 
             //ablar
