@@ -185,7 +185,6 @@ public class Estatus : MonoBehaviour, IDano
                 }
             }else if (javalinaestatus==3){
                 if (Input.GetButtonUp("Fire1")){
-                    float slider=uiperso.slide.value;
                     uiperso.potenapagar=2f;
                     uiperso.potenapagarini=uiperso.potenapagar;
                 }
