@@ -47,7 +47,7 @@ public class Estatus : MonoBehaviour, IDano
     int animbrazoizqid = Animator.StringToHash("Attacking Left");
     public int numbaquetas=0; //baquetas acertadas
     public float desviaciones=0f;
-    float tiempoinicio; //B1
+    float tiempoinicio;
     AudioSource baqueta_AudioSource;
     AudioSource instrumento_AudioSource;
     AudioSource origen_AudioSource;
@@ -208,7 +208,7 @@ public class Estatus : MonoBehaviour, IDano
                     tempodefault=60f/(tempoinicio+nivel*bonustempo);
                 }
                 veltempo=1/tempodefault;
-                tiempoanim=0f;//Tiempo dentro de la corcheta B1
+                tiempoanim=0f;//Tiempo dentro de la corcheta
                 anim.SetLayerWeight(layerritmo,Mathf.Lerp(0f,1f,tiempoanim));
                 attack=1;
             }
@@ -225,7 +225,7 @@ public class Estatus : MonoBehaviour, IDano
                 anim.SetLayerWeight(layerritmo,Mathf.Lerp(0f,1f,1));
                 anim.SetLayerWeight(layerbrazoizq,Mathf.Lerp(0f,1f,1));
                 anim.SetLayerWeight(layerbrazoder,Mathf.Lerp(0f,1f,1));
-                tiempoanim=tempodefault;//Tiempo dentro de la corcheta B1
+                tiempoanim=tempodefault;//Tiempo dentro de la corcheta
                 attack=2;
                 anim.SetInteger(attackid,attack);
                 
@@ -422,7 +422,7 @@ public class Estatus : MonoBehaviour, IDano
                     manoizqcol.enabled=false;
 
                     tiempoinicio=0f;
-                    tiempoanim=0f;//Tiempo dentro de la corcheta B1
+                    tiempoanim=0f;//Tiempo dentro de la corcheta
                     anim.SetFloat(brazosspeedid,veltempo*ajusteanimritmo);
                     anim.SetFloat(rythmspeedid,veltempo*ajusteanimritmo);
                     attack=2;
