@@ -141,15 +141,15 @@ namespace UnityStandardAssets.Characters.FirstPerson
                     previousCameraPosition = camera.localPosition;
                     firstback = false;
                     rot = true;
-                    MaximumX = (MaximumXorig) / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
-                    MinimumX = (MinimumXorig) / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
+                    MaximumX = MaximumXorig / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
+                    MinimumX = MinimumXorig / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
                 }
                 else
                 {
                     camera.localPosition = Vector3.SmoothDamp(previousCameraPosition, newCameraPosition, ref refvelocity, smoothzoom);
                     previousCameraPosition = camera.localPosition;
-                    MaximumX = (MaximumXorig) / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
-                    MinimumX = (MinimumXorig) / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
+                    MaximumX = MaximumXorig / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
+                    MinimumX = MinimumXorig / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
                 }
             }
             else
@@ -166,15 +166,15 @@ namespace UnityStandardAssets.Characters.FirstPerson
                     previousCameraPosition = camera.localPosition;
                     firstback = true;
                     rot = true;
-                    MaximumX = (MaximumXorig) / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
-                    MinimumX = (MinimumXorig) / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
+                    MaximumX = MaximumXorig / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
+                    MinimumX = MinimumXorig / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
                 }
                 else
                 {
                     camera.localPosition = Vector3.SmoothDamp(previousCameraPosition, newCameraPosition, ref refvelocity, smoothzoom);
                     previousCameraPosition = camera.localPosition;
-                    MaximumX = (MaximumXorig) / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
-                    MinimumX = (MinimumXorig) / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
+                    MaximumX = MaximumXorig / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
+                    MinimumX = MinimumXorig / (1f + (cantidadzoom.z / maxzoom) * -(maxzoom + 1));
                 }
             }
         }
@@ -201,13 +201,13 @@ namespace UnityStandardAssets.Characters.FirstPerson
                 float rotx = m_CameraTargetRot.eulerAngles.x;
                 if (rotx > 180f)
                 {
-                    anim.SetLayerWeight(layercuerpoarriba, ((rotx - 360f)) / MinimumX);
+                    anim.SetLayerWeight(layercuerpoarriba, (rotx - 360f) / MinimumX);
                     anim.SetLayerWeight(layercuerpoabajo, 0f);
                 }
                 else
                 {
                     anim.SetLayerWeight(layercuerpoarriba, 0f);
-                    anim.SetLayerWeight(layercuerpoabajo, ((rotx) / MaximumX) / (1f + crouchatt));
+                    anim.SetLayerWeight(layercuerpoabajo, (rotx / MaximumX) / (1f + crouchatt));
                 }
                 if (smooth)
                 {
